@@ -28,5 +28,6 @@ self=$(cd "$(dirname "$0")" && pwd)/$(basename "$0")
 for n in 1 2; do
   rm -rf "$run/$n" && mkdir -p "$run/$n" || exit 1
   MIBS= snmpd -Lf /dev/null -C --rocommunity=public --rwcommunity=private \
-    "--pass=.1.3.6.1.4.1.5835 /bin/sh $self pass $run/$n" -p "$run/$n.pid" "udp:127.0.0.$n:161" || exit 1
+    "--pass=.1.3.6.1.4.1.5835 /bin/sh $self pass $run/$n" -p "$run/$n.pid" "udp:127.0.0.$n:161" ||
+    { echo "modulators.sh: snmpd could not start on udp:127.0.0.$n:161" >&2; exit 1; }
 done
