@@ -19,52 +19,42 @@ namespace RensaRel.Tests
         public DriverTests() => Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
 
         /// <summary>
-        /// Sets status 1, level -105, frequency 1450125000, alarm 0 and the modulation on the
-        /// given OIDs with the driver's own set command, then reads them back through the driver.
+        /// Sets status 1, level -105, frequency 1450125000, alarm 0 and modulation 3 on the given
+        /// OIDs with the driver's own set command and reads them back through the driver; then
+        /// modulation 2, which has no name and stays raw.
         /// </summary>
-        private static RV SetAndRead(Func<string, int, RV> set, Func<RV> read, int modulation, params string[] oids)
+        private static void AssertReadsMainParameters(Func<string, int, RV> set, Func<RV> read, Func<object[]> shown, params string[] oids)
         {
-            int[] values = { 1, -105, 1450125000, 0, modulation };
+            int[] values = { 1, -105, 1450125000, 0, 3 };
             for (int i = 0; i < oids.Length; i++)
                 Assert.False(set(oids[i], values[i]).Error);
             RV rv = read();
             Assert.False(rv.Error, rv.ErrorMessage);
             Assert.EndsWith(" ms", rv.WarningMessage);
-            return rv;
+            Assert.Equal(new object[] { "1", "-10.5 dBm", "1450.13 MHz", "0", "testclkdiv4", -10.5m }, shown());
+            set(oids[4], 2);
+            read();
+            Assert.Equal("2", shown()[4]);
         }
 
         [Fact]
         public void M6100ReadsMainParameters()
         {
             var driver = new NewtecM6100Driver("127.0.0.1", 0, 0);
-            string[] oids =
-            {
+            AssertReadsMainParameters(driver.SendSNMPSetCommand, driver.ReadMainParameters,
+                () => new object[] { driver.TransmitStatus, driver.OutputLevel, driver.OutputFrequency, driver.CurrentAlarmState, driver.CarrierModulation, driver.OutputLevelDecimal },
                 ".1.3.6.1.4.1.5835.5.2.1000.1.3.0", ".1.3.6.1.4.1.5835.5.2.1000.1.11.0", ".1.3.6.1.4.1.5835.5.2.1000.1.6.0",
-                ".1.3.6.1.4.1.5835.5.2.100.1.10.3.0", ".1.3.6.1.4.1.5835.5.2.1000.1.13.0",
-            };
-            SetAndRead(driver.SendSNMPSetCommand, driver.ReadMainParameters, 3, oids);
-            Assert.Equal(new[] { "1", "-10.5 dBm", "1450.13 MHz", "0", "testclkdiv4" },
-                new[] { driver.TransmitStatus, driver.OutputLevel, driver.OutputFrequency, driver.CurrentAlarmState, driver.CarrierModulation });
-            Assert.Equal(-10.5m, driver.OutputLevelDecimal);
-            SetAndRead(driver.SendSNMPSetCommand, driver.ReadMainParameters, 2, oids);
-            Assert.Equal("2", driver.CarrierModulation);
+                ".1.3.6.1.4.1.5835.5.2.100.1.10.3.0", ".1.3.6.1.4.1.5835.5.2.1000.1.13.0");
         }
 
         [Fact]
         public void MCX7000ReadsMainParameters()
         {
             var driver = new NewtecMCX7000DriverSNMP("127.0.0.1", 0, 0);
-            string[] oids =
-            {
+            AssertReadsMainParameters(driver.SendSNMPSetCommand, driver.ReadMainParameters,
+                () => new object[] { driver.TransmitStatus, driver.OutputLevel, driver.OutputFrequency, driver.CurrentAlarmState, driver.CarrierModulation, driver.OutputLevelDecimal },
                 ".1.3.6.1.4.1.5835.5.2.6000.1.1.1.1.4.0", ".1.3.6.1.4.1.5835.5.2.6000.1.1.1.1.10.0", ".1.3.6.1.4.1.5835.5.2.6000.1.1.1.1.5.0",
-                ".1.3.6.1.4.1.5835.5.2.100.1.10.3.0", ".1.3.6.1.4.1.5835.5.2.6000.1.1.1.1.11.0",
-            };
-            SetAndRead(driver.SendSNMPSetCommand, driver.ReadMainParameters, 5, oids);
-            Assert.Equal(new[] { "1", "-10.5 dBm", "1450.13 MHz", "0", "testclkdiv16" },
-                new[] { driver.TransmitStatus, driver.OutputLevel, driver.OutputFrequency, driver.CurrentAlarmState, driver.CarrierModulation });
-            Assert.Equal(-10.5m, driver.OutputLevelDecimal);
-            SetAndRead(driver.SendSNMPSetCommand, driver.ReadMainParameters, 7, oids);
-            Assert.Equal("7", driver.CarrierModulation);
+                ".1.3.6.1.4.1.5835.5.2.100.1.10.3.0", ".1.3.6.1.4.1.5835.5.2.6000.1.1.1.1.11.0");
         }
 
         [Fact]
