@@ -186,7 +186,8 @@ namespace RensaRel
 
         /// <summary>
         /// Writes one Integer32 value with the "private" community. Each call uses a new RV, not
-        /// the shared ReturnValue. Error is set only when an exception is thrown.
+        /// the shared ReturnValue. Error is set when an exception is thrown, no reply comes back
+        /// or the agent answers with a non-zero error status.
         /// </summary>
         public RV SendSNMPSetCommand(string OID, int parameter)
         {
@@ -202,6 +203,14 @@ namespace RensaRel
                 try
                 {
                     SnmpV2Packet result = target.Request(pdu, param) as SnmpV2Packet;
+                    if (result == null || result.Pdu.ErrorStatus != 0)
+                    {
+                        // agent rejected the set, or no v2 reply came back
+                        returnv.Error = true;
+                        returnv.ErrorMessage = result == null ? "SNMP request returns null." : String.Format("Error in SNMP reply. Error {0} index {1}",
+                            result.Pdu.ErrorStatus,
+                            result.Pdu.ErrorIndex);
+                    }
                     return returnv;
                 }
 

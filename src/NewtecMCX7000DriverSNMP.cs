@@ -203,7 +203,7 @@ namespace RensaRel
                 Pdu pdu = new Pdu(PduType.Get);
                 // The index after the column is a length-prefixed string: a count of 9, then nine
                 // character codes. Changing the name means changing both the count and the codes.
-                pdu.VbList.Add(".1.3.6.1.4.1.5835.5.2.7200.1.2.2.1.3.9.80.114.111.116.101.99.116.45.49");
+                pdu.VbList.Add(".1.3.6.1.4.1.5835.5.2.7200.1.1.1.1.3.9.80.114.111.116.101.99.116.45.49");
                 SnmpV2Packet result = (SnmpV2Packet)target.Request(pdu, param);
 
                 //If SNMP respond is true then find the error. If there is no any error return "return value with false"
@@ -253,7 +253,8 @@ namespace RensaRel
 
         /// <summary>
         /// Writes one Integer32 value with the "private" community. Each call uses a new RV. Error
-        /// is set only when an exception is thrown.
+        /// is set when an exception is thrown, no reply comes back or the agent answers with a
+        /// non-zero error status.
         /// </summary>
         public RV SendSNMPSetCommand(string OID, int parameter)
         {
@@ -269,6 +270,14 @@ namespace RensaRel
                 try
                 {
                     SnmpV2Packet result = target.Request(pdu, param) as SnmpV2Packet;
+                    if (result == null || result.Pdu.ErrorStatus != 0)
+                    {
+                        // agent rejected the set, or no v2 reply came back
+                        returnv.Error = true;
+                        returnv.ErrorMessage = result == null ? "SNMP request returns null." : String.Format("Error in SNMP reply. Error {0} index {1}",
+                            result.Pdu.ErrorStatus,
+                            result.Pdu.ErrorIndex);
+                    }
                     return returnv;
                 }
 

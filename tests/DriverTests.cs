@@ -13,7 +13,7 @@ namespace RensaRel.Tests
     public class DriverTests
     {
         private const string TsInputWrite = ".1.3.6.1.4.1.5835.5.2.7200.1.1.1.1.10.9.80.114.111.116.101.99.116.45.49";
-        private const string TsInputRead = ".1.3.6.1.4.1.5835.5.2.7200.1.2.2.1.3.9.80.114.111.116.101.99.116.45.49";
+        private const string TsInputRead = ".1.3.6.1.4.1.5835.5.2.7200.1.1.1.1.3.9.80.114.111.116.101.99.116.45.49";
 
         // The frequency is formatted in the current culture; these tests expect a decimal point.
         public DriverTests() => Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
@@ -81,6 +81,19 @@ namespace RensaRel.Tests
             Snmp.Set("127.0.0.1", 9, TsInputRead);
             Assert.False(driver.ReadTSInput().Error);
             Assert.Equal("9", driver.TsInput);
+        }
+
+        [Fact]
+        public void SetsTheAgentRejectsReportTheError()
+        {
+            // sysDescr is read-only on the stand-in's snmpd, so it answers a SET with notWritable (17).
+            var m6100 = new NewtecM6100Driver("127.0.0.1", 0, 0);
+            var mcx7000 = new NewtecMCX7000DriverSNMP("127.0.0.1", 0, 0);
+            foreach (RV rv in new[] { m6100.SendSNMPSetCommand(".1.3.6.1.2.1.1.1.0", 1), mcx7000.SendSNMPSetCommand(".1.3.6.1.2.1.1.1.0", 1) })
+            {
+                Assert.True(rv.Error);
+                Assert.Equal("Error in SNMP reply. Error 17 index 1", rv.ErrorMessage);
+            }
         }
 
         [Fact]
