@@ -34,8 +34,7 @@ namespace RensaRel
         /// </summary>
         private void WriteMessage(string message)
         {
-            TextBox txtConsole = this.txtConsole;
-            txtConsole.Text = txtConsole.Text + message + Environment.NewLine;
+            this.txtConsole.Text += message + Environment.NewLine;
         }
         private string _mod1IP = string.Empty;
         private string _mod2IP = string.Empty;
@@ -48,12 +47,8 @@ namespace RensaRel
         /// </summary>
         private void frmMain_Load(object sender, EventArgs e)
         {
-            Label lblMod1Ip = this.lblMod1IP;
-            string str = this._mod1IP = IniFile.GetValue("MODULATORS", "Modulator1IP");
-            lblMod1Ip.Text = str;
-            Label lblMod2Ip = this.lblMod2IP;
-            str = this._mod2IP = IniFile.GetValue("MODULATORS", "Modulator2IP");
-            lblMod2Ip.Text = str;
+            this.lblMod1IP.Text = this._mod1IP = IniFile.GetValue("MODULATORS", "Modulator1IP");
+            this.lblMod2IP.Text = this._mod2IP = IniFile.GetValue("MODULATORS", "Modulator2IP");
             this.chromiumWebBrowser1.Load(this._mod1IP);
             this.chromiumWebBrowser2.Load(this._mod2IP);
         }
@@ -74,26 +69,22 @@ namespace RensaRel
         /// </summary>
         private void SelectASIInput1(string ip)
         {
-            RV rv = new NewtecM6100Driver(ip, 0, 0).SetASIto1();
-            this.HandleError(rv);
+            this.HandleError(new NewtecM6100Driver(ip, 0, 0).SetASIto1());
         }
 
         private void SelectASIInput0(string ip)
         {
-            RV rv = new NewtecM6100Driver(ip, 0, 0).SetASIto0();
-            this.HandleError(rv);
+            this.HandleError(new NewtecM6100Driver(ip, 0, 0).SetASIto0());
         }
 
         private void EnableData(string ip)
         {
-            RV rv = new NewtecM6100Driver(ip, 0, 0).EnableTSInput();
-            this.HandleError(rv);
+            this.HandleError(new NewtecM6100Driver(ip, 0, 0).EnableTSInput());
         }
 
         private void DisableData(string ip)
         {
-            RV rv = new NewtecM6100Driver(ip, 0, 0).DisableTSInput();
-            this.HandleError(rv);
+            this.HandleError(new NewtecM6100Driver(ip, 0, 0).DisableTSInput());
         }
 
         private void btnSelectASIInput1_Click(object sender, EventArgs e) => this.SelectASIInput1(this._mod1IP);
