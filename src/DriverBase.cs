@@ -95,11 +95,11 @@ namespace RensaRel
     /// </summary>
     private string GetBits(byte byteValue)
     {
-      string str = Convert.ToString(byteValue, 2);
-      string empty = string.Empty;
-      for (int length = str.Length; length < 8; ++length)
-        empty += "0";
-      return empty + str;
+      string bits = Convert.ToString(byteValue, 2);
+      string padding = string.Empty;
+      for (int length = bits.Length; length < 8; ++length)
+        padding += "0";
+      return padding + bits;
     }
   }
 }
